@@ -19,7 +19,7 @@ public class SetObjActiveOnLevel : MonoBehaviour
 
     private void Start()
     {
-      
+        GameMaster.instance.GameStarted += SetActiveAndInactiveObjects;
     }
 
     /// <summary>

@@ -301,6 +301,7 @@ namespace Assets.Source.DataControl.GameData
                 currentLevelTimeRegime_winter = loadedObject.currentLevelTimeRegime_winter;
                 currentLevelRivalsRegime_winter = loadedObject.currentLevelRivalsRegime_winter;
 
+                currentCar = loadedObject.currentCar;
                 userCash = loadedObject.userCash;
                 upgradesData = loadedObject.upgradesData;
                 controlType = loadedObject.controlType;
