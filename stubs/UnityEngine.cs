@@ -47,6 +47,7 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Transform parent)
         {
             var copy = new GameObject(original.name) { tag = original.tag };
+            copy.SetActive(false);
             copy.transform.parent = parent;
             copy.transform.localPosition = original.transform.localPosition;
             foreach (var c in original.components.Where(c => !(c is Transform)))
