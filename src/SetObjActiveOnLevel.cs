@@ -101,9 +101,9 @@ public class SetObjActiveOnLevel : MonoBehaviour
                 break;
             default:
                 // Any other regime falls back to the summer root and the first Terrain found under
-                // it, without using the lazily created terrain.
+                // it, even one an earlier race hid; it neither creates nor reads summerTerrain.
                 GameMaster.instance.summer.SetActive(true);
-                GameMaster.instance.summer.transform.GetComponentInChildren<Terrain>().gameObject.SetActive(true);
+                GameMaster.instance.summer.transform.GetComponentInChildren<Terrain>(true).gameObject.SetActive(true);
                 GameMaster.instance.winter.SetActive(false);
                 break;
         }

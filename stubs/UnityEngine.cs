@@ -170,12 +170,14 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        /// <summary>This object's component or the first found among its children.</summary>
-        public T GetComponentInChildren<T>()
+        /// <summary>This object's component or the first found among its children; as in the engine,
+        /// inactive objects are skipped unless includeInactive is true.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
+            if (!includeInactive && !gameObject.activeSelf) return default(T);
             var own = GetComponent<T>();
             if (own != null) return own;
-            return transform.children.Select(c => c.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
+            return transform.children.Select(c => c.GetComponentInChildren<T>(includeInactive)).FirstOrDefault(c => c != null);
         }
     }
 

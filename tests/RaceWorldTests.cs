@@ -34,6 +34,7 @@ public class RaceWorldTests : Scene
         var game = NewGame(GameRegime.Free, 0);
         Levels(game);
         var terrain = game.summer.transform.GetComponentInChildren<Terrain>().gameObject;
+        // Hidden as an earlier winter race leaves it.
         terrain.SetActive(false);
         game.summer.SetActive(false);
         StartRace(game);
