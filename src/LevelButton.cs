@@ -53,42 +53,42 @@ public class LevelButton : MonoBehaviour {
             }
             Debug.LogError(levelNum - 1);
             Debug.LogError(ls);
-            DataContainer.LevelSettings.LevelState ls2;
+            DataContainer.LevelSettings.LevelState levelState;
             // Takes the saved state for the current regime. An unknown regime counts as closed.
             switch (GameMaster.instance.gameRegime)
             {
                 case GameRegime.Free:
                     {
-                        ls2 = ls.stateInFreeRegime;
+                        levelState = ls.stateInFreeRegime;
                         break;
                     }
                 case GameRegime.Time:
                     {
-                        ls2 = ls.stateInTimeRegime;
+                        levelState = ls.stateInTimeRegime;
                         break;
                     }
                 case GameRegime.Rivals:
                     {
-                        ls2 = ls.stateInRivalsRegime;
+                        levelState = ls.stateInRivalsRegime;
                         break;
                     }
                 case GameRegime.TimeWinter:
                     {
-                        ls2 = ls.stateInTimeRegime_winter;
+                        levelState = ls.stateInTimeRegime_winter;
                         break;
                     }
                 case GameRegime.RivalsWinter:
                     {
-                        ls2 = ls.stateInRivalsRegime_winter;
+                        levelState = ls.stateInRivalsRegime_winter;
                         break;
                     }
                 default:
                     {
-                        ls2 = DataContainer.LevelSettings.LevelState.Close;
+                        levelState = DataContainer.LevelSettings.LevelState.Close;
                         break;
                     }
             }
-            if (ls2 == DataContainer.LevelSettings.LevelState.Close)
+            if (levelState == DataContainer.LevelSettings.LevelState.Close)
             {
                 if (!rivals)
                 {
